@@ -23,7 +23,7 @@ namespace IXDEMEX.Model
                 if (this.passWord != value)
                 {
                     this.passWord = value;
-                    OnPropertyChanged("passWord");
+                    OnPropertyChanged("PassWord");
                 }
             }
         }
@@ -36,7 +36,7 @@ namespace IXDEMEX.Model
                 if (this.input_ToolTip != value)
                 {
                     this.input_ToolTip = value;
-                    OnPropertyChanged("input_ToolTip");
+                    OnPropertyChanged("Input_ToolTip");
                 }
             }
         }
@@ -49,7 +49,7 @@ namespace IXDEMEX.Model
                 if (this.input_Again_ToolTip != value)
                 {
                     this.input_Again_ToolTip = value;
-                    OnPropertyChanged("input_Again_ToolTip");
+                    OnPropertyChanged("Input_Again_ToolTip");
                 }
             }
         }
@@ -62,7 +62,7 @@ namespace IXDEMEX.Model
                 if (this.ok_ToolTip != value)
                 {
                     this.ok_ToolTip = value;
-                    OnPropertyChanged("ok_ToolTip");
+                    OnPropertyChanged("OK_ToolTip");
                 }
             }
         }
@@ -75,7 +75,7 @@ namespace IXDEMEX.Model
                 if (this.cancel_ToolTip != value)
                 {
                     this.cancel_ToolTip = value;
-                    OnPropertyChanged("cancel_ToolTip");
+                    OnPropertyChanged("Cancel_ToolTip");
                 }
             }
         }

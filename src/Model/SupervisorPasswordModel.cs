@@ -67,8 +67,7 @@ namespace IXDEMEX.Model
             }
         }
         /// <summary>
-        /// Enabled state for the supervisor Set button. The change notification sends the name
-        /// string given here, not the property name.
+        /// Enabled state for the supervisor Set button.
         /// </summary>
         public bool IsSetSPassButtonEnabled
         {
@@ -78,7 +77,7 @@ namespace IXDEMEX.Model
                 if (isSetSPassButtonEnabled != value)
                 {
                     isSetSPassButtonEnabled = value;
-                    OnPropertyChanged("isSetSPassButtonEnabled");
+                    OnPropertyChanged("IsSetSPassButtonEnabled");
                 }
             }
         }
@@ -91,7 +90,7 @@ namespace IXDEMEX.Model
                 if (isDeleteSPassButtonEnabled != value)
                 {
                     isDeleteSPassButtonEnabled = value;
-                    OnPropertyChanged("isDeleteSPassButtonEnabled");
+                    OnPropertyChanged("IsDeleteSPassButtonEnabled");
                 }
             }
         }
@@ -104,7 +103,7 @@ namespace IXDEMEX.Model
                 if (isChangeSPassButtonEnabled != value)
                 {
                     isChangeSPassButtonEnabled = value;
-                    OnPropertyChanged("isChangeSPassButtonEnabled");
+                    OnPropertyChanged("IsChangeSPassButtonEnabled");
                 }
             }
         }
@@ -117,7 +116,7 @@ namespace IXDEMEX.Model
                 if (isChangeUPolicyButtonEnabled != value)
                 {
                     isChangeUPolicyButtonEnabled = value;
-                    OnPropertyChanged("isChangeUPolicyButtonEnabled");
+                    OnPropertyChanged("IsChangeUPolicyButtonEnabled");
                 }
             }
         }

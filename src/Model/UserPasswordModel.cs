@@ -35,9 +35,7 @@ namespace IXDEMEX.Model
                 if (this.isChangeUPassButtonEnabled != value)
                 {
                     this.isChangeUPassButtonEnabled = value;
-                    // The notified names in this class start lower-case, unlike the property
-                    // names, so bindings to the property names are not refreshed by them.
-                    base.OnPropertyChanged("isChangeUPassButtonEnabled");
+                    base.OnPropertyChanged("IsChangeUPassButtonEnabled");
                 }
             }
         }
@@ -53,7 +51,7 @@ namespace IXDEMEX.Model
                 if (this.isDeleteUPassButtonEnabled != value)
                 {
                     this.isDeleteUPassButtonEnabled = value;
-                    base.OnPropertyChanged("isDeleteUPassButtonEnabled");
+                    base.OnPropertyChanged("IsDeleteUPassButtonEnabled");
                 }
             }
         }
@@ -69,7 +67,7 @@ namespace IXDEMEX.Model
                 if (this.isOwnerEditEnabled != value)
                 {
                     this.isOwnerEditEnabled = value;
-                    base.OnPropertyChanged("isOwnerEditEnabled");
+                    base.OnPropertyChanged("IsOwnerEditEnabled");
                 }
             }
         }
@@ -85,7 +83,7 @@ namespace IXDEMEX.Model
                 if (this.isSetUPassButtonEnabled != value)
                 {
                     this.isSetUPassButtonEnabled = value;
-                    base.OnPropertyChanged("isSetUPassButtonEnabled");
+                    base.OnPropertyChanged("IsSetUPassButtonEnabled");
                 }
             }
         }
