@@ -41,7 +41,7 @@ namespace TPUDLLLib
             {
                 return;
             }
-            if (user ? userPassword.Length > 0 : supervisorPassword.Length > 0)
+            if (IsSet(user))
             {
                 result = (int)(user ? EnumTpudllRet.Enum_ERROR_SETUPASS_FAILED : EnumTpudllRet.Enum_ERROR_SETPASS_FAILED);
             }
@@ -70,7 +70,7 @@ namespace TPUDLLLib
             {
                 return;
             }
-            if (user ? userPassword.Length == 0 : supervisorPassword.Length == 0)
+            if (!IsSet(user))
             {
                 result = (int)EnumTpudllRet.Enum_ERROR_CHGPASS_FAILED;
             }
@@ -97,7 +97,7 @@ namespace TPUDLLLib
         public void DeletePassword(int isUser, ref int result)
         {
             bool user = isUser == (int)EnumIsUser.Enum_User;
-            if (user ? userPassword.Length == 0 : supervisorPassword.Length == 0)
+            if (!IsSet(user))
             {
                 result = (int)EnumTpudllRet.Enum_ERROR_VERIFY_FAILED;
             }
@@ -121,7 +121,7 @@ namespace TPUDLLLib
         public void GetCTLStatus(int isUser, ref CTLStatus status)
         {
             bool user = isUser == (int)EnumIsUser.Enum_User;
-            int isSet = (user ? userPassword.Length > 0 : supervisorPassword.Length > 0) ? 1 : 0;
+            int isSet = IsSet(user) ? 1 : 0;
             status.IsSetPassButtonEnabled = 1 - isSet;
             status.IsDeletePassButtonEnabled = isSet;
             status.IsChangePassButtonEnabled = isSet;
@@ -194,6 +194,11 @@ namespace TPUDLLLib
                 return (int)EnumTpudllRet.Enum_ERROR_PASS_LONG;
             }
             return IsLegal(password) ? 0 : (int)EnumTpudllRet.Enum_ERROR_PASS_ILLEGAL;
+        }
+
+        private bool IsSet(bool user)
+        {
+            return (user ? userPassword : supervisorPassword).Length > 0;
         }
 
         /// <summary>
