@@ -149,6 +149,7 @@ namespace IXDEMEX
             IntPtr _hdc = App.GetDC(IntPtr.Zero);
             // Dividing by 96 gives a scale factor: 96 gives 1.0, and 144 gives 1.5.
             dDPI = App.GetDeviceCaps(_hdc, 88);
+            App.ReleaseDC(IntPtr.Zero, _hdc);
             dDPI = dDPI / 96 ;
         }
 

@@ -40,7 +40,7 @@ namespace IXDEMEX.View
                     {
                         ButtonOK_Click(this, e);
                     }
-                    if (OK.IsFocused)
+                    else if (OK.IsFocused)
                     {
                         ButtonOK_Click(this, e);
                     }

@@ -138,7 +138,10 @@ namespace IXDEMEX.ViewModel
                         if (pwTool != null)
                         {
                             strVersion += pwTool.GetValue("CurrentVersion").ToString();
+                            pwTool.Close();
                         }
+                        Solvimex?.Close();
+                        software.Close();
                         strVersion += "\n";
                         strVersion += Application.Current.TryFindResource("TPU_CopyRight").ToString();
                         string image = "TpuIcon";

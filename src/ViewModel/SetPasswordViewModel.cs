@@ -128,9 +128,7 @@ namespace IXDEMEX.ViewModel
                 if (this.isSupervisor != value)
                 {
                     this.isSupervisor = value;
-                    // The event name is lower-case and does not match the property name, so a
-                    // binding to IsSupervisor is not refreshed by this notification.
-                    base.OnPropertyChanged("isSupervisor");
+                    base.OnPropertyChanged("IsSupervisor");
                 }
             }
         }
@@ -146,9 +144,7 @@ namespace IXDEMEX.ViewModel
                 if (this.isChange != value)
                 {
                     this.isChange = value;
-                    // The name raised here does not match the property name IsChange, so bindings
-                    // to IsChange do not update from it.
-                    base.OnPropertyChanged("isChange");
+                    base.OnPropertyChanged("IsChange");
                 }
             }
         }
@@ -164,8 +160,7 @@ namespace IXDEMEX.ViewModel
                 if (this.isDelete != value)
                 {
                     this.isDelete = value;
-                    // Same mismatch as above: "isDelete" is raised, not "IsDelete".
-                    base.OnPropertyChanged("isDelete");
+                    base.OnPropertyChanged("IsDelete");
                 }
             }
         }
