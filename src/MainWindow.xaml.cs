@@ -59,9 +59,9 @@ namespace IXDEMEX
                 LogHelper.WriteWithMethod();
                 if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                 {
-                    // Posts 0x51 to this window, so WndProc's 0x51 branch below switches input to
-                    // en-US.
-                    App.SendMessage(Process.GetCurrentProcess().MainWindowHandle, 0x51, 0);
+                    // Sends WM_INPUTLANGCHANGE, so the WndProc branch for it below switches input
+                    // to en-US.
+                    App.SendMessage(Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
                 }
 
                 // The handle exists by Loaded, so the system menu can be cleared here.
@@ -323,22 +323,22 @@ namespace IXDEMEX
         {
             switch (msg)
             {
-                case 0x218:
+                case (int)Message.WM_POWERBROADCAST:
                     // With wParam 0, the app shuts down and returns 1. With 4, it also passes 4 to
                     // ForceQuit. Other values break out and are marked handled.
-                    if (winParam == new IntPtr(0))
+                    if (winParam == new IntPtr((int)Message.PBT_APMQUERYSUSPEND))
                     {
                         App.Current.Shutdown();
                         return new IntPtr(1);
                     }
-                    else if (winParam == new IntPtr(4))
+                    else if (winParam == new IntPtr((int)Message.PBT_APMSUSPEND))
                     {
                         App.Current.Shutdown();
                         App.PasswordCom.ForceQuit((uint)(int)(IntPtr)winParam);
                     }
                     break;
 
-                case 0x51:
+                case (int)Message.WM_INPUTLANGCHANGE:
                     if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                     {
                         // The prior language is kept so that ButtonClose_Click can restore it. The
@@ -357,7 +357,7 @@ namespace IXDEMEX
                     }
                     break;
                 //Window 还原到正常时
-                case 0x8001:
+                case (int)Message.WM_SETFORCE:
                     this.WindowState = System.Windows.WindowState.Normal;
                     break;
 
@@ -369,8 +369,8 @@ namespace IXDEMEX
                     handled = true;
                     break;
 
-                case 0x1A:
-                case 0x7E:
+                case (int)Message.WM_SETTINGCHANGE:
+                case (int)Message.WM_DISPLAYCHANGE:
                     // Repositioning is deferred by posting 0x4F9 rather than run inside this
                     // message.
                     App.PostMessage(MainwindowHandle, 0x4F9, 0);
@@ -378,7 +378,7 @@ namespace IXDEMEX
                     return IntPtr.Zero;
 
                 //捕获关闭消息
-                case 0x112:
+                case (int)Message.WM_SYSCOMMAND:
                     // This message is not marked handled, so default processing still runs.
                     if (this.settinghaschange)
                     {

@@ -119,11 +119,11 @@ namespace IXDEMEX
             {
                 int temp = 0;
 
-                // If the active input language is not en-US, message 0x51 is sent to the main
+                // If the active input language is not en-US, WM_INPUTLANGCHANGE is sent to the main
                 // window so that WndProc below switches the language before more text arrives.
                 if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                 {
-                    App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, 0X51, 0);
+                    App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
                 }
 
                 if (b.Text == string.Empty)
@@ -205,7 +205,7 @@ namespace IXDEMEX
                 int temp = 0;
                 if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                 {
-                    App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, 0X51, 0);
+                    App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
                 }
 
                 if (b.Text == string.Empty)
@@ -320,7 +320,7 @@ namespace IXDEMEX
 
                     if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                     {
-                        App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, 0X51, 0);
+                        App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
                     }
 
                 }));
@@ -331,7 +331,7 @@ namespace IXDEMEX
                 {
                     if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                     {
-                        App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, 0X51, 0);
+                        App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
                     }
 
                 }));
@@ -379,7 +379,7 @@ namespace IXDEMEX
                 // This message is the one the text-input and focus handlers send to the main
                 // window. When the language is not en-US, the current language is saved in
                 // App.previousCulture and en-US is set for whichever password box has focus.
-                case 0X0051:
+                case (int)Message.WM_INPUTLANGCHANGE:
                     if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                     {
                         App.previousCulture = InputLanguageManager.Current.CurrentInputLanguage;
@@ -643,7 +643,7 @@ namespace IXDEMEX
                 // logged and the dialog stays usable.
                 for (int i = count - 1; i >= 0; i--)
                 {
-                    App.DeleteMenu(SysMenu, (uint)i, 0X400);
+                    App.DeleteMenu(SysMenu, (uint)i, App.MF_BYPOSITION);
                 }
             }
             catch (Exception ex)

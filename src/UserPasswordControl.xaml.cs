@@ -6,6 +6,7 @@ namespace IXDEMEX
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
+    using IXDEMEX.Base;
 
     public partial class UserPasswordControl : UserControl
     {
@@ -19,7 +20,7 @@ namespace IXDEMEX
                 // Any input language other than en-US triggers the same message sent on focus.
                 if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                 {
-                    App.SendMessage(Process.GetCurrentProcess().MainWindowHandle, 0x51, 0);
+                    App.SendMessage(Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
                 }
                 // Empty composition text is left unhandled and passes through.
                 if (!(e.Text == string.Empty))
@@ -47,7 +48,7 @@ namespace IXDEMEX
                 }
             };
             this.Owner.GotFocus += delegate (object sender, RoutedEventArgs e) {
-                App.SendMessage(Process.GetCurrentProcess().MainWindowHandle, 0x51, 0);
+                App.SendMessage(Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
             };
             // Swallowing the right-button release stops the context menu from opening.
             this.Owner.PreviewMouseRightButtonUp += delegate (object sender, MouseButtonEventArgs e) {

@@ -218,7 +218,7 @@ namespace IXDEMEX.ViewModel
 
             int nResult = 0;
 
-            App.PasswordCom.SetPassword(viewModel.PassWord, 0, 0, ref nResult);
+            App.PasswordCom.SetPassword(viewModel.PassWord, 0, (int)EnumIsUser.Enum_Surpervisor, ref nResult);
 
             // The dialog closes only when the firmware accepts the password. On failure it stays
             // open after the error message.
@@ -293,11 +293,11 @@ namespace IXDEMEX.ViewModel
 
             int nResult = 0;
 
-            App.PasswordCom.DeletePassword(0, ref nResult);
+            App.PasswordCom.DeletePassword((int)EnumIsUser.Enum_Surpervisor, ref nResult);
 
-            // A result of 6 returns silently, with no message box and no refresh, and the dialog
-            // stays open.
-            if (nResult == 6)
+            // A cancelled verification returns silently, with no message box and no refresh, and
+            // the dialog stays open.
+            if (nResult == (int)EnumTpudllRet.Enum_ERROR_VERIFY_CANCLE)
             {
                 return;
             }
@@ -355,10 +355,10 @@ namespace IXDEMEX.ViewModel
 
             int nResult = 0;
 
-            App.PasswordCom.ChangePassword(viewModel.PassWord, 0, ref nResult);
+            App.PasswordCom.ChangePassword(viewModel.PassWord, (int)EnumIsUser.Enum_Surpervisor, ref nResult);
 
-            // As with delete, a result of 6 returns silently and leaves the dialog open.
-            if (nResult == 6)
+            // As with delete, a cancelled verification returns silently and leaves the dialog open.
+            if (nResult == (int)EnumTpudllRet.Enum_ERROR_VERIFY_CANCLE)
             {
                 return;
             }
@@ -394,7 +394,7 @@ namespace IXDEMEX.ViewModel
 
             // The status is re-read from firmware on every refresh, so button states follow the
             // current password state.
-            App.PasswordCom.GetCTLStatus(0, ref supervisorCtlStatus);
+            App.PasswordCom.GetCTLStatus((int)EnumIsUser.Enum_Surpervisor, ref supervisorCtlStatus);
 
             var model = InfoModel as SupervisorPasswordModel;
 

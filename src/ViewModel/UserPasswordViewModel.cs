@@ -95,9 +95,9 @@ namespace IXDEMEX.ViewModel
                 int code = 0;
                 if (App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_CHANGE, 0))
                 {
-                    App.PasswordCom.ChangePassword(viewModel.PassWord, 1, ref code);
-                    // Code 6 returns quietly with the dialog still open.
-                    if (code == 6)
+                    App.PasswordCom.ChangePassword(viewModel.PassWord, (int)EnumIsUser.Enum_User, ref code);
+                    // A cancelled verification returns quietly with the dialog still open.
+                    if (code == (int)EnumTpudllRet.Enum_ERROR_VERIFY_CANCLE)
                     {
                         return;
                     }
@@ -133,13 +133,13 @@ namespace IXDEMEX.ViewModel
                 int code = 0;
                 if (App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_DELETE, 0))
                 {
-                    App.PasswordCom.DeletePassword(1, ref code);
-                    if (code == 6)
+                    App.PasswordCom.DeletePassword((int)EnumIsUser.Enum_User, ref code);
+                    if (code == (int)EnumTpudllRet.Enum_ERROR_VERIFY_CANCLE)
                     {
                         return;
                     }
-                    // Unlike set and change, the result box is shown for every code except 6,
-                    // including success.
+                    // Unlike set and change, the result box is shown for every code except a cancelled
+                    // verification, including success.
                     App.ResultMessBox(code);
                     if (code >= 100)
                     {
@@ -164,8 +164,8 @@ namespace IXDEMEX.ViewModel
                 int code = 0;
                 // The password call takes the HDD check as 1 or 0, not as a bool.
                 int bCheckHDDPassword = viewModel.IsCheckHDDPassword ? 1 : 0;
-                App.PasswordCom.SetPassword(viewModel.PassWord, bCheckHDDPassword, 1, ref code);
-                if (code == 6)
+                App.PasswordCom.SetPassword(viewModel.PassWord, bCheckHDDPassword, (int)EnumIsUser.Enum_User, ref code);
+                if (code == (int)EnumTpudllRet.Enum_ERROR_VERIFY_CANCLE)
                 {
                     return;
                 }
@@ -232,7 +232,7 @@ namespace IXDEMEX.ViewModel
         public override void RefreshControlStatus()
         {
             LogHelper.WriteWithMethod();
-            App.PasswordCom.GetCTLStatus(1, ref userCtlStatus);
+            App.PasswordCom.GetCTLStatus((int)EnumIsUser.Enum_User, ref userCtlStatus);
             UserPasswordModel infoModel = base.InfoModel as UserPasswordModel;
             // Each control is enabled only when its status field is exactly 1; any other value
             // disables it.
