@@ -334,7 +334,7 @@ namespace IXDEMEX
                     else if (winParam == new IntPtr((int)Message.PBT_APMSUSPEND))
                     {
                         App.Current.Shutdown();
-                        App.PasswordCom.ForceQuit((uint)(int)(IntPtr)winParam);
+                        App.PasswordCom.ForceQuit((uint)(int)winParam);
                     }
                     break;
 

@@ -117,7 +117,7 @@ namespace IXDEMEX
 
             input.PreviewTextInput += (a, b) =>
             {
-                int temp = 0;
+                int legalResult = 0;
 
                 // If the active input language is not en-US, WM_INPUTLANGCHANGE is sent to the main
                 // window so that WndProc below switches the language before more text arrives.
@@ -139,10 +139,11 @@ namespace IXDEMEX
                     return;
                 }
 
-                // IsLegalChar reports through temp, and only the value 1 lets the character
-                // through. temp starts at 0, so a call that leaves it untouched counts as illegal.
-                App.PasswordCom.IsLegalChar(b.Text, ref temp);
-                if (temp != 1)
+                // IsLegalChar reports through legalResult, and only the value 1 lets the character
+                // through. legalResult starts at 0, so a call that leaves it untouched counts as
+                // illegal.
+                App.PasswordCom.IsLegalChar(b.Text, ref legalResult);
+                if (legalResult != 1)
                 {
                     b.Handled = true;
                     return;
@@ -202,7 +203,7 @@ namespace IXDEMEX
             };
             inputAgain.PreviewTextInput += (a, b) =>
             {
-                int temp = 0;
+                int legalResult = 0;
                 if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                 {
                     App.SendMessage(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
@@ -219,8 +220,8 @@ namespace IXDEMEX
                     return;
                 }
 
-                App.PasswordCom.IsLegalChar(b.Text, ref temp);
-                if (temp != 1)
+                App.PasswordCom.IsLegalChar(b.Text, ref legalResult);
+                if (legalResult != 1)
                 {
                     b.Handled = true;
                     return;
@@ -572,7 +573,6 @@ namespace IXDEMEX
             SetPasswordViewModel context = this.DataContext as SetPasswordViewModel;
             if (this.DataContext is SetPasswordViewModel)
             {
-                context = this.DataContext as SetPasswordViewModel;
                 this.IsEnabled = false;
                 // The save method is chosen by the view model's IsSupervisor, IsChange and
                 // IsDelete flags. When neither IsChange nor IsDelete is set, the request is

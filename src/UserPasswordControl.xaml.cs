@@ -16,27 +16,27 @@ namespace IXDEMEX
             // Filters typed text before it reaches the box, so only characters accepted by
             // IsLegalChar get in.
             this.Owner.PreviewTextInput += delegate (object sender, TextCompositionEventArgs e) {
-                int num = 0;
+                int legalResult = 0;
                 // Any input language other than en-US triggers the same message sent on focus.
                 if (!InputLanguageManager.Current.CurrentInputLanguage.Name.Equals("en-US"))
                 {
                     App.SendMessage(Process.GetCurrentProcess().MainWindowHandle, (int)Message.WM_INPUTLANGCHANGE, 0);
                 }
                 // Empty composition text is left unhandled and passes through.
-                if (!(e.Text == string.Empty))
+                if (e.Text != string.Empty)
                 {
                     // Only the first character is tested; anything above 0x7F is rejected before
                     // IsLegalChar is called.
-                    if (e.Text.ToArray<char>()[0] > '\x007f')
+                    if (e.Text.ToArray()[0] > 127)
                     {
                         e.Handled = true;
                     }
                     else
                     {
-                        // num starts at 0 and only an out value of 1 lets the text through, so any
-                        // other result, or no change, rejects it.
-                        App.PasswordCom.IsLegalChar(e.Text, ref num);
-                        if (num == 1)
+                        // legalResult starts at 0 and only an out value of 1 lets the text through,
+                        // so any other result, or no change, rejects it.
+                        App.PasswordCom.IsLegalChar(e.Text, ref legalResult);
+                        if (legalResult == 1)
                         {
                             e.Handled = false;
                         }
@@ -57,7 +57,7 @@ namespace IXDEMEX
             this.Owner.PreviewKeyDown += delegate (object sender, KeyEventArgs e) {
                 // Ctrl with X, C, V or Z is blocked, so cut, copy, paste and undo do nothing;
                 // Shift+Insert and other routes are not covered here.
-                if (((e.Key == Key.X) || (e.Key == Key.C)) || ((e.Key == Key.V) || (e.Key == Key.Z)))
+                if (e.Key == Key.X || e.Key == Key.C || e.Key == Key.V || e.Key == Key.Z)
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.LeftCtrl) || e.KeyboardDevice.IsKeyDown(Key.RightCtrl))
                     {

@@ -282,11 +282,11 @@ namespace IXDEMEX.View
 
                 IntPtr sysMenu = App.GetSystemMenu(hWnd, 0);
 
-                int num = App.GetMenuItemCount(sysMenu);
+                int count = App.GetMenuItemCount(sysMenu);
 
                 // Deletes from the last position down, because each delete by position shifts the
                 // items after it.
-                for (int i = num - 1; i >= 0; i--)
+                for (int i = count - 1; i >= 0; i--)
                 {
                     App.DeleteMenu(sysMenu, (uint)i, MF_BYPOSITION);
                 }

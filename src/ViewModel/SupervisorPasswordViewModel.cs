@@ -400,10 +400,10 @@ namespace IXDEMEX.ViewModel
 
             // A button is enabled only when its status field is exactly 1. Any other value
             // disables it.
-            model.IsSetSPassButtonEnabled = supervisorCtlStatus.IsSetPassButtonEnabled==1?true:false;
-            model.IsDeleteSPassButtonEnabled = supervisorCtlStatus.IsDeletePassButtonEnabled == 1 ? true : false;
-            model.IsChangeSPassButtonEnabled = supervisorCtlStatus.IsChangePassButtonEnabled == 1 ? true : false;
-            model.IsChangeUPolicyButtonEnabled = supervisorCtlStatus.IsChangeUPolicyButtonEnabled == 1 ? true : false;
+            model.IsSetSPassButtonEnabled = supervisorCtlStatus.IsSetPassButtonEnabled == 1;
+            model.IsDeleteSPassButtonEnabled = supervisorCtlStatus.IsDeletePassButtonEnabled == 1;
+            model.IsChangeSPassButtonEnabled = supervisorCtlStatus.IsChangePassButtonEnabled == 1;
+            model.IsChangeUPolicyButtonEnabled = supervisorCtlStatus.IsChangeUPolicyButtonEnabled == 1;
         }
 
         #endregion

@@ -91,7 +91,7 @@ namespace IXDEMEX.ViewModel
             // Does nothing unless the dialog was confirmed through its set command.
             if (dialog.IsUseSetCommand)
             {
-                bool flag;
+                bool isSaveFile;
                 int code = 0;
                 if (App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_CHANGE, 0))
                 {
@@ -106,8 +106,8 @@ namespace IXDEMEX.ViewModel
                     if (code >= 100)
                     {
                         base.PassWord = viewModel.PassWord;
-                        flag = App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_SAVE, code);
-                        if (flag)
+                        isSaveFile = App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_SAVE, code);
+                        if (isSaveFile)
                         {
                             App.CreatePasswordFile(base.PassWord);
                         }
@@ -159,8 +159,8 @@ namespace IXDEMEX.ViewModel
             LogHelper.WriteWithMethod();
             if (dialog.IsUseSetCommand)
             {
-                bool flag;
-                bool flag2;
+                bool isSaveFile;
+                bool isReboot;
                 int code = 0;
                 // The password call takes the HDD check as 1 or 0, not as a bool.
                 int bCheckHDDPassword = viewModel.IsCheckHDDPassword ? 1 : 0;
@@ -172,9 +172,9 @@ namespace IXDEMEX.ViewModel
                 if (code >= 100)
                 {
                     base.PassWord = viewModel.PassWord;
-                    flag = App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_SAVE, code);
-                    flag2 = false;
-                    if (flag)
+                    isSaveFile = App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_SAVE, code);
+                    isReboot = false;
+                    if (isSaveFile)
                     {
                         App.CreatePasswordFile(base.PassWord);
                     }
@@ -186,9 +186,9 @@ namespace IXDEMEX.ViewModel
                     // the dialog has closed and both pages are refreshed.
                     if (bCheckHDDPassword == 1)
                     {
-                        flag2 = App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_REBOOT, code);
+                        isReboot = App.QuestionMessBox(EnumQuestion.Enum_QUE_NEED_REBOOT, code);
                     }
-                    if (flag2)
+                    if (isReboot)
                     {
                         App.PasswordCom.DoReboot();
                     }
